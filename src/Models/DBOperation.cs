@@ -328,8 +328,6 @@ namespace AdultSlicer.Models {
 					command.Parameters.AddWithValue("@favorite", data.Favorite);
 					command.Parameters.AddWithValue("@title", data.Title);
 					command.Parameters.AddWithValue("@filePath", data.FilePath);
-					// A null Memo may make AddWithValue fail at execution; tMemo itself allows
-					// NULL.
 					command.Parameters.AddWithValue("@memo", data.Memo);
 
 					command.ExecuteNonQuery();
