@@ -90,6 +90,27 @@ namespace AdultSlicer.Tests
             Assert.Equal(2L, command.ExecuteScalar());
         }
 
+        [Fact]
+        public void RatingAPlayedVideoKeepsItsPlayDate()
+        {
+            new CreateDB().CreateTblMovieList();
+            string path = Path.Combine(Root, "v.mp4");
+            File.WriteAllText(path, "x");
+            using (var connection = new SqliteConnection(new DB().GetConnectionString()))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "INSERT INTO TblMovieList VALUES (0, 0, 'v.mp4', @path, '', '2026/01/02 10:00:00', 3)";
+                command.Parameters.AddWithValue("@path", path);
+                command.ExecuteNonQuery();
+            }
+
+            new DBOperation().値を変化_MovieList(new MyContextMenu { FilePath = path, Number = 2 });
+
+            var line = new DBOperation().DBから値を取得(path);
+            Assert.Equal((2, 3L, new System.DateTime(2026, 1, 2, 10, 0, 0)), (line.Favorite, line.DI_再生回数, line.DT_再生年月日));
+        }
+
         private static string InsertVideo(string path)
         {
             using var connection = new SqliteConnection(new DB().GetConnectionString());

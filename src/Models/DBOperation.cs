@@ -86,7 +86,7 @@ namespace AdultSlicer.Models {
 										+ favorite.ToString()
 										+ ",'" + title + "'"
 										+ ",'" + fp + "'"
-										+ ",'','" + DateTime.Now.ToString("HH:mm:ss.sss") +"'"
+										+ ",'','" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") +"'"
 										+ "," + (playCount+1).ToString() + ");";
 
 					command.ExecuteReader();
@@ -142,8 +142,8 @@ namespace AdultSlicer.Models {
 
 			var alreadyPlayed = DBから値を取得 (tag.FilePath);
 			var playCount = alreadyPlayed?.DI_再生回数 ?? 0;
-			// A file that has never been played gets DateTime's default value, which writes a time
-			// of 00:00:00.
+			// A file that has never been played gets DateTime's default value, which is written as
+			// 0001/01/01 00:00:00.
 			var playedAt = alreadyPlayed?.DT_再生年月日 ?? default;
 
 
@@ -163,7 +163,7 @@ namespace AdultSlicer.Models {
 										+ tag.Number.ToString()
 										+ ",'" + title + "'"
 										+ ",'" + fp + "'"
-										+ ",'','" + playedAt.ToString("HH:mm:ss.sss") +"'"+"," + playCount.ToString() + ");";
+										+ ",'','" + playedAt.ToString("yyyy/MM/dd HH:mm:ss") +"'"+"," + playCount.ToString() + ");";
 
 					command.ExecuteReader();
 				}
@@ -172,8 +172,8 @@ namespace AdultSlicer.Models {
 
 			var other = new MyContextMenu() {
 				Favorite = tag.Number,
-				Title = title,
-				FilePath = fp,
+				Title = titleTmp,
+				FilePath = tag.FilePath,
 			};
 
 			return other;

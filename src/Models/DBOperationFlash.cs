@@ -154,7 +154,7 @@ public sealed class DBOperationFlash//フラッシュ用DB
         var tEffective = myLine.Effective ? "True" : "False";
         var tEffectiveAlert = myLine.Effective ? "True" : "False";
         var i_Favorite = myLine.Favorite;
-        var t_Favorite = myLine.DS_Favorite != null ? myLine.DS_Favorite : "";
+        var t_Favorite = "";
         for (int i = 0; i < myLine.Favorite; i++)
         {
             t_Favorite += "❤";

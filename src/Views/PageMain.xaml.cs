@@ -222,7 +222,8 @@ namespace AdultSlicer.Views
         {
             var answer = false;
 
-            foreach (var item in G_AllImages)
+            // The shown list is searched too, as G_AllImages is still empty during the first scan.
+            foreach (var item in G_AllImages.Concat(G_ImgDisplayItems))
             {
                 if (item != null)
                 {
@@ -260,8 +261,8 @@ namespace AdultSlicer.Views
                 MyLineImages? imgLine = null;// FilePathとファイル冒頭サムネイル作成の情報
                 MyLineImagesExtended? toAdd = null;// ImagesとTimevalueの組み合わせ ＝1行
 
-                // A file already in G_AllImages is skipped. This stops a folder dropped again from
-                // adding its files twice.
+                // A file already in G_AllImages or the shown list is skipped. This stops a folder
+                // dropped again, or a subfolder saved beside its parent, from adding files twice.
                 if (!this.リストに存在(filePath))
                 {
                     // If the database already has a row for this file, that row is used.
@@ -373,9 +374,10 @@ namespace AdultSlicer.Views
             var isFolder = false;
 
             var dragData = e.Data.GetData(DataFormats.FileDrop) as string[] ?? Array.Empty<string>();
-            // Only the last path dropped decides whether the drop counts. A folder followed by a
-            // file is rejected, and a file followed by a folder is accepted.
-            foreach (var obj in dragData)
+            // Only the first path dropped decides whether the drop counts, as it is the one
+            // scanned below. A folder followed by a file is accepted, and a file followed by a
+            // folder is rejected.
+            foreach (var obj in dragData.Take(1))
             {
                 if (Directory.Exists(obj))
                 {
@@ -611,9 +613,8 @@ namespace AdultSlicer.Views
         }
 
         /// <summary>
-        /// This rebuilds both lists from the shown list minus the chosen file. Items that were
-        /// hidden by a search or a filter are then dropped from G_AllImages too. The file goes to
-        /// the recycle bin only after the lists are updated.
+        /// This rebuilds both lists without the chosen file. Items hidden by a search or a filter
+        /// stay in G_AllImages. The file goes to the recycle bin only after the lists are updated.
         /// </summary>
         private void イメージを削除する(string apath)
         {
@@ -648,8 +649,9 @@ namespace AdultSlicer.Views
 
             this.LVImgDisplay.ItemsSource = this.G_ImgDisplayItems;
 
+            var all = this.G_AllImages.Where(item => item?.FilePath != apath).ToList();
             this.G_AllImages.Clear();
-            foreach (var item in temp)
+            foreach (var item in all)
             {
                 if (item != null)
                 {
@@ -657,8 +659,8 @@ namespace AdultSlicer.Views
                 }
             }
 
-            // An empty path, from a menu opened with nothing selected, still clears the lists but
-            // sends nothing to the recycle bin.
+            // An empty path, from a menu opened with nothing selected, removes nothing and sends
+            // nothing to the recycle bin.
             if (string.IsNullOrEmpty(apath) is false)
             {
                 サブルーチン集.GoToRecycleBin(apath);
