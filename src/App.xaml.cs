@@ -1,6 +1,5 @@
 using AdultSlicer.Models;
 using AdultSlicer.Views;
-using System;
 using System.Windows;
 
 namespace AdultSlicer

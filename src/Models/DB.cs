@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Data.SqlTypes;
-
-using Microsoft.Data.Sqlite;
 
 namespace AdultSlicer.Models {
 	public sealed class DB {

@@ -1,14 +1,8 @@
 using System;
 using System.IO;
-using System.Net.Mail;
 using System.Linq;
-using System.Windows;
 using System.Collections.Generic;
 using Microsoft.Data.Sqlite;
-
-using System.Data.SqlTypes;
-using System.Runtime.CompilerServices;
-using System.Windows.Controls;
 
 namespace AdultSlicer.Models {
 	public sealed class DBOperation {

@@ -1,9 +1,6 @@
 using System;
-using System.Data;
-using System.Data.Common;
 using System.IO;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using Microsoft.Data.Sqlite;
 

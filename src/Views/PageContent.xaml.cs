@@ -1,15 +1,11 @@
 using AdultSlicer.Models;
-using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Runtime.Intrinsics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Interop;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace AdultSlicer.Views
 {

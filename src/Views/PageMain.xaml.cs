@@ -4,15 +4,12 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Web;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Threading;
 using AdultSlicer.Models;
 using AdultSlicer.Properties;
-using AdultSlicer.Views;
 
 namespace AdultSlicer.Views
 {
