@@ -732,10 +732,9 @@ namespace AdultSlicer.Views
             // numbers must change with them.
             var num = (int)((p.X - 96 - 10 - 5 - 5) / 139);
 
-            // A click left of the first thumbnail or right of the eighth is sent to column 0, so
-            // the player starts at the beginning. The upper bound of 7 matches the eight columns
-            // set by G_NumberOfImages.
-            if (num < 0 || num > 7)
+            // A click left of the first thumbnail or right of the last is sent to column 0, so
+            // the player starts at the beginning.
+            if (num < 0 || num >= G_NumberOfImages)
             {
                 num = 0;
             }
@@ -750,9 +749,8 @@ namespace AdultSlicer.Views
             // whatever column was clicked.
             TimeSpan ts = this.LVImgDisplay.SelectedItem is MyLineImagesExtended mli ? mli.TS_収録時間 : TimeSpan.Zero;
             // Each thumbnail stands for one eighth of the running time. For a 40-minute video
-            // (2400 s), column 2 starts at 2 * 300 = 600 seconds. The divisor 8 is written out
-            // here and has to stay equal to G_NumberOfImages.
-            int iSeconds = (int)((double)iNum * (ts.TotalSeconds / 8));
+            // (2400 s), column 2 starts at 2 * 300 = 600 seconds.
+            int iSeconds = (int)(iNum * (ts.TotalSeconds / G_NumberOfImages));
 
             if (Settings.Default.UseApplication == 0)
             {
