@@ -57,12 +57,9 @@ namespace AdultSlicer.Views
         {
             List<MyLineImagesExtended> allImageLists = new List<MyLineImagesExtended>();// ImagesとTimevalueの組み合わせのリスト
 
-            var dataList = new DBOperation().GetFilesData().Select(data =>
-            {
-                // Records with no FilePath are dropped after sorting, so a folder record without a
-                // path is never scanned.
-                return data;
-            }).ToList().OrderBy(data => data?.Title).ToList().Where(data => data?.FilePath != null).ToList();
+            // Records with no FilePath are dropped after sorting, so a folder record without a path
+            // is never scanned.
+            var dataList = new DBOperation().GetFilesData().OrderBy(data => data?.Title).ToList().Where(data => data?.FilePath != null).ToList();
 
             this.G_ImgDisplayItems.Clear();
 
@@ -99,7 +96,6 @@ namespace AdultSlicer.Views
         {
             MyLineImagesExtended? temp = null;
 
-            var iCount = 0;
             foreach (var zData in G_ImgDisplayItems)
             {
                 if (zData != null)
@@ -113,8 +109,6 @@ namespace AdultSlicer.Views
                         }
                     }
                 }
-
-                iCount++;
             }
 
             if (temp != null)
@@ -125,7 +119,6 @@ namespace AdultSlicer.Views
 
             // temp is not reset here. If no item in G_AllImages matches, the item found in the
             // first loop is updated a second time.
-            iCount = 0;
             foreach (var zData in G_AllImages)
             {
                 if (zData != null)
@@ -139,8 +132,6 @@ namespace AdultSlicer.Views
                         }
                     }
                 }
-
-                iCount++;
             }
 
             if (temp != null)
@@ -250,8 +241,7 @@ namespace AdultSlicer.Views
                     .Where(s => s.EndsWith(".db") is false)
                     .Where(s => s.EndsWith(".ico") is false)
                     .Where(s => s.EndsWith(".icon") is false)
-                    .OrderBy(s => s)
-                    .Select(s => s).ToList();
+                    .OrderBy(s => s).ToList();
 
             fileList.ForEach(filePath =>
             {
@@ -295,8 +285,6 @@ namespace AdultSlicer.Views
                                     toAdd.Img7_Path = imgLine.Img7_Path;
 
                                     toAdd.TS_収録時間 = ts;
-                                    toAdd.DT_再生年月日 = toAdd.DT_再生年月日;
-                                    toAdd.DI_再生回数 = toAdd.DI_再生回数;
                                     // The title shown is built as "title [hh:mm:ss][play count]".
                                     // A 1 h 5 m video played 3 times shows as "name
                                     // [01:05:00][3]". The hh format does not carry days, so 25
@@ -392,9 +380,7 @@ namespace AdultSlicer.Views
 
             if (isFolder is false)
             {
-                var test = "Please drop folder.";
-
-                MessageBox.Show(test, "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show("Please drop folder.", "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                 base.Cursor = Cursors.Arrow;
                 return;
@@ -415,10 +401,10 @@ namespace AdultSlicer.Views
 
                     if (answer != null)
                     {
-                        allImageLists = answer.Where(item => item != null).Select(item => item).ToList();
+                        allImageLists = answer.Where(item => item != null).ToList();
                         // This removes duplicates in case the same file path was returned twice.
-                        allImageLists = allImageLists.DistinctBy(item => item.FilePath).Select(item => item).ToList();
-                        allImageLists = allImageLists.OrderBy(item => item.Title).Select(item => item).ToList();
+                        allImageLists = allImageLists.DistinctBy(item => item.FilePath).ToList();
+                        allImageLists = allImageLists.OrderBy(item => item.Title).ToList();
 
                         // The folder is written to the database only if it gave at least one new
                         // file. A folder with no new videos is not remembered for the next start.
@@ -679,9 +665,6 @@ namespace AdultSlicer.Views
 
             DateTime DT_再生年月日 = temp?.DT_再生年月日 ?? new DateTime();
             long DI_再生回数 = temp?.DI_再生回数 ?? 0;
-            var favorite = temp?.Favorite;
-
-            var filename = Path.GetFileName(filePath);
 
             var list = new List<MyLineImagesExtended>();
 
@@ -754,15 +737,11 @@ namespace AdultSlicer.Views
 
             if (Settings.Default.UseApplication == 0)
             {
-                string path;
-
-                path = "C:\\Program Files\\VideoMaru\\VideoMaru.exe";
+                string path = "C:\\Program Files\\VideoMaru\\VideoMaru.exe";
 
                 if (!File.Exists(path))
                 {
-                    var test = "VideoMaru not found.";
-
-                    MessageBox.Show(test, "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("VideoMaru not found.", "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     return;
                 }
@@ -822,15 +801,11 @@ namespace AdultSlicer.Views
             }
             else if (Settings.Default.UseApplication == 1)
             {
-                string path;
-
-                path = "C:\\Program Files\\T_Player_MVVM\\T_Player_MVVM.exe";
+                string path = "C:\\Program Files\\T_Player_MVVM\\T_Player_MVVM.exe";
 
                 if (!File.Exists(path))
                 {
-                    var test = "T_Player_MVVM not found.";
-
-                    MessageBox.Show(test, "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("T_Player_MVVM not found.", "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     return;
                 }
@@ -871,15 +846,11 @@ namespace AdultSlicer.Views
             }
             else if (Settings.Default.UseApplication == 2)
             {
-                string path;
-
-                path = "C:\\Program Files\\OpenHeartPlayer\\OpenHeartPlayer.exe";
+                string path = "C:\\Program Files\\OpenHeartPlayer\\OpenHeartPlayer.exe";
 
                 if (!File.Exists(path))
                 {
-                    var test = "OpenHeartPlayer not found.";
-
-                    MessageBox.Show(test, "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    MessageBox.Show("OpenHeartPlayer not found.", "AdultSlicer", MessageBoxButton.OK, MessageBoxImage.Warning);
 
                     return;
                 }
