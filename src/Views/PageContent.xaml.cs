@@ -40,7 +40,7 @@ namespace AdultSlicer.Views
             {
                 MenuTPlayerMVVM.IsChecked = false;
                 MenuNewOpenHeartPlayer.IsChecked = false;
-                if (Properties.Settings.Default.UseNewVideomaru == true)
+                if (Properties.Settings.Default.UseNewVideomaru)
                 {
                     MenuNewVideMaru.IsChecked = true;
                     MenuOldVideMaru.IsChecked = false;
@@ -95,9 +95,7 @@ namespace AdultSlicer.Views
         /// </summary>
         public void DisplayPageContent()
         {
-            List<MyReadData> myreadlist = new DBOperation().GetFilesData()
-                                                            .Select(data => data)
-                                                            .ToList();
+            List<MyReadData> myreadlist = new DBOperation().GetFilesData();
 
             // OrderBy puts null titles first.
             myreadlist = myreadlist.OrderBy(data => data?.Title).ToList();
@@ -371,13 +369,7 @@ namespace AdultSlicer.Views
                 ctr++;
             }
 
-            int index = -1;
-            if (ctr >= 0)
-            {
-                index = ctr;
-            }
-
-            return index;
+            return ctr;
         }
 
         /// <summary>
@@ -400,9 +392,6 @@ namespace AdultSlicer.Views
             MyReadData tMyReadData = G_MyReadData[GetSelectedIndex(sender)];
             if (tMyReadData != null)
             {
-                // tEffective ends up mirroring Effective. The first assignment is overwritten two
-                // lines later.
-                tMyReadData.tEffective = tMyReadData.Effective == true ? "True" : "False";
                 tMyReadData.Effective = false;
                 tMyReadData.tEffective = "False";
 
@@ -440,7 +429,6 @@ namespace AdultSlicer.Views
             MyReadData tMyReadData = G_MyReadData[GetSelectedIndex(sender)];
             if (tMyReadData != null)
             {
-                tMyReadData.tEffective = tMyReadData.Effective == true ? "True" : "False";
                 tMyReadData.Effective = true;
                 tMyReadData.tEffective = "True";
 
