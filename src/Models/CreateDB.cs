@@ -58,14 +58,14 @@ namespace AdultSlicer.Models {
 		public void CreateTblFilesList() {
 
 
-			string conn2 = GetConnectionString();
+			string connectionString = GetConnectionString();
 
 			// Creation runs only when the table is absent, so calling this on every start is
 			// harmless; an existing table is never altered.
 			if (IsTable("TblFilesList"))
 				return;
 
-			using (SqliteConnection conectionInstance = new SqliteConnection(conn2)) {
+			using (SqliteConnection conectionInstance = new SqliteConnection(connectionString)) {
 				conectionInstance.Open();
 				using (SqliteCommand command = conectionInstance.CreateCommand()) {
 					command.CommandText =
@@ -84,13 +84,13 @@ namespace AdultSlicer.Models {
 		}
 
 		public void CreateTblMovieList() {
-			string conn2 = GetConnectionString();
+			string connectionString = GetConnectionString();
 
 			if (IsTable("TblMovieList"))
 				return;
 
 
-			using (SqliteConnection conectionInstance = new SqliteConnection(conn2)) {
+			using (SqliteConnection conectionInstance = new SqliteConnection(connectionString)) {
 				conectionInstance.Open();
 				using (SqliteCommand command = conectionInstance.CreateCommand()) {
 					command.CommandText =
@@ -156,12 +156,12 @@ namespace AdultSlicer.Models {
 			return ret;
 		}
 		public void CreateTblFilesList() {
-			string conn2 = GetConnectionString();
+			string connectionString = GetConnectionString();
 
 			if (IsTable("TblFilesList"))
 				return;
 
-			using (SqliteConnection conectionInstance = new SqliteConnection(conn2)) {
+			using (SqliteConnection conectionInstance = new SqliteConnection(connectionString)) {
 				conectionInstance.Open();
 				using (SqliteCommand command = conectionInstance.CreateCommand()) {
 					command.CommandText =
@@ -180,13 +180,13 @@ namespace AdultSlicer.Models {
 			}
 		}
 		public void CreateTblMovieListFlash() {
-			string conn2 = GetConnectionString();
+			string connectionString = GetConnectionString();
 
 			if (IsTable("TblMovieListFlash"))
 				return;
 
 
-			using (SqliteConnection conectionInstance = new SqliteConnection(conn2)) {
+			using (SqliteConnection conectionInstance = new SqliteConnection(connectionString)) {
 				conectionInstance.Open();
 				using (SqliteCommand command = conectionInstance.CreateCommand()) {
 					// Any insert into this table must supply all of these NOT NULL columns, or

@@ -22,9 +22,7 @@ namespace AdultSlicer.Models {
 		}
 
 		string GetFilePath() {
-			string filePath = "";
-
-			filePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\UsakoDX\AdultSlicer\Database\";
+			string filePath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\UsakoDX\AdultSlicer\Database\";
 
 			Directory.CreateDirectory(filePath);
 			filePath += "AdultSlicer.db";

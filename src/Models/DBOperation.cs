@@ -57,7 +57,7 @@ namespace AdultSlicer.Models {
 
 			// DBから値を取得 never returns null, so playCount is 0 for an unseen file and the ??
 			// fallback is never used.
-			var alreadyPlayed = DBから値を取得 (filePath);
+			var alreadyPlayed = DBから値を取得(filePath);
 			var playCount = alreadyPlayed?.DI_再生回数 ?? 0;
 			var favorite = alreadyPlayed != null ? GetFavorite(filePath) : 0; 
 
@@ -134,7 +134,7 @@ namespace AdultSlicer.Models {
 			if (tag.FilePath == null || tag.FilePath == string.Empty)
 				return null;
 
-			var alreadyPlayed = DBから値を取得 (tag.FilePath);
+			var alreadyPlayed = DBから値を取得(tag.FilePath);
 			var playCount = alreadyPlayed?.DI_再生回数 ?? 0;
 			// A file that has never been played gets DateTime's default value, which is written as
 			// 0001/01/01 00:00:00.
@@ -260,7 +260,7 @@ namespace AdultSlicer.Models {
 		//*--------- 指定したディレクトリを取得する --------------------------------------------
 		public MyReadData GetFileData(string fileName) {
 
-			MyReadData others = null;
+			MyReadData other = null;
 			using (var conex = new SqliteConnection(new DB().GetConnectionString())) {
 				conex.Open();
 				using (var command = conex.CreateCommand()) {
@@ -275,7 +275,7 @@ namespace AdultSlicer.Models {
 					while (rd.Read()) {
 						var be = rd.GetBoolean(rd.GetOrdinal("bEffective"));
 
-						others = new MyReadData() {
+						other = new MyReadData() {
 							FilePath = (string)rd["tFilePath"],
 							Effective = be,
 							tEffective = be ? "True" : "False",
@@ -287,7 +287,7 @@ namespace AdultSlicer.Models {
 				conex.Close();
 			}
 
-			return others;
+			return other;
 		}
 
 		public void InsertFileData(List<MyReadData> data) {

@@ -84,8 +84,6 @@ public sealed class DBOperationFlash//フラッシュ用DB
             return null;
         }
 
-        var filePath = tag.FilePath;
-
         var tmpTitle = Path.GetFileName(tag.FilePath);
         var tmpFavoriteS = string.Empty;
         // Builds one heart per rating point, so 3 gives "❤❤❤". A zero or negative rating gives an
@@ -114,7 +112,7 @@ public sealed class DBOperationFlash//フラッシュ用DB
                 dbCommand.Parameters.AddWithValue("@tFavorite", tmpFavoriteS);
                 dbCommand.Parameters.AddWithValue("@tFilePath", tag.FilePath);
 
-                var dbReader = dbCommand.ExecuteReader();
+                dbCommand.ExecuteReader();
             }
         }
 
@@ -124,7 +122,7 @@ public sealed class DBOperationFlash//フラッシュ用DB
         {
             Favorite = tag.Number,
             Title = tmpTitle,
-            FilePath = filePath
+            FilePath = tag.FilePath
         };
 
         return tmpContextMenu;
@@ -149,7 +147,6 @@ public sealed class DBOperationFlash//フラッシュ用DB
         }
 
         var tEffective = myLine.Effective ? "True" : "False";
-        var tEffectiveAlert = myLine.Effective ? "True" : "False";
         var i_Favorite = myLine.Favorite;
         var t_Favorite = "";
         for (int i = 0; i < myLine.Favorite; i++)
@@ -241,8 +238,8 @@ public sealed class DBOperationFlash//フラッシュ用DB
                     "@tPlayTime," +
                     "@iTimes" +
                     ");";
-                dbCommand.Parameters.AddWithValue("@bEffective", tEffective == "True");
-                dbCommand.Parameters.AddWithValue("@tEffective", tEffectiveAlert);
+                dbCommand.Parameters.AddWithValue("@bEffective", myLine.Effective);
+                dbCommand.Parameters.AddWithValue("@tEffective", tEffective);
                 dbCommand.Parameters.AddWithValue("@iFavorite", i_Favorite);
                 dbCommand.Parameters.AddWithValue("@tFavorite", t_Favorite);
                 dbCommand.Parameters.AddWithValue("@tTitle", t_Title);

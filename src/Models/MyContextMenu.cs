@@ -10,7 +10,7 @@ namespace AdultSlicer.Models
         public string FilePath { get; set; }
         public string DS_Favorite { get; set; }
 
-        private int _Favorite { get; set; }
+        private int _Favorite;
         public int Favorite
         {
             get => _Favorite;

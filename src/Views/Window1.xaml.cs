@@ -12,7 +12,7 @@ namespace AdultSlicer.Views {
 
 		public Window1() {
 			InitializeComponent();
-			Title = "AdultSlicer " + "1.3.0";
+			Title = "AdultSlicer 1.3.0";
 
 			WindowStartupLocation = WindowStartupLocation.CenterScreen;
 			WindowState = WindowState.Maximized;
