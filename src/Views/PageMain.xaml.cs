@@ -1231,7 +1231,7 @@ namespace AdultSlicer.Views
 
         private void SearchedItems(string searchString)
         {
-            var lstSeachWords = this.キーワードリスト(this.TbxSearch.Text);
+            var lstSeachWords = this.キーワードリスト(searchString);
             if (lstSeachWords.Count() == 0)
             {
                 return;
